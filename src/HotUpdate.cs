@@ -1,0 +1,119 @@
+using System;
+using System.Collections;
+using System.IO;
+using UnityEngine;
+
+
+public class HotUpdate
+{
+    private static HotUpdate _instance;
+    public static HotUpdate Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new HotUpdate();
+            }
+            return _instance;
+        }
+
+    }
+
+    private bool getDataFromNetSuccess = false;
+    public HotUpdate() { }
+
+    public IEnumerator UpdateConfig()
+    {
+        string projectName = "/MergeSpore";
+        string platformStr = string.Empty;
+        string directoryPath = string.Empty;
+        string downABPath = string.Empty;
+        string downVerPath = string.Empty;
+
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            platformStr = "/Android";
+            directoryPath = Application.persistentDataPath + "/v1.0";
+            downABPath = directoryPath + "/config";
+            downVerPath = directoryPath + "/version.txt";
+        }
+        else if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            platformStr = "/iOS";
+            directoryPath = Application.persistentDataPath + "/v1.0";
+            downABPath = directoryPath + "/config";
+            downVerPath = directoryPath + "/version.txt";
+        }
+        else if(Application.platform == RuntimePlatform.WindowsEditor)
+        {
+            platformStr = "/Android";
+            directoryPath = Application.dataPath + "/v1.0";
+            downABPath = directoryPath + "/config";
+            downVerPath = directoryPath + "/version.txt";
+        }
+
+        string abNetURL = "http://203.0.113.10:8080" + projectName + platformStr + "/config";
+        string verNetURL = "http://203.0.113.10:8080" + projectName + platformStr + "/version.txt";
+
+        #region 检测版本号
+
+        string localVerTxt = string.Empty;
+        if (File.Exists(downVerPath))
+        {
+            StreamReader sr = new StreamReader(downVerPath);
+            localVerTxt = sr.ReadToEnd();
+            sr.Close();
+            if (localVerTxt != string.Empty && Convert.ToSingle(localVerTxt) < 2f) 
+            {
+                Main.Instance.isVerSwitch = true;
+            }
+        }
+
+        #endregion
+
+        if (!getDataFromNetSuccess)
+        {
+            WWW ver = new WWW(verNetURL);
+            yield return ver;
+            if (string.IsNullOrEmpty(ver.error) && ver.isDone)
+            {
+                if (localVerTxt != ver.text)
+                {
+                    if (!File.Exists(downVerPath))
+                    {
+                        Directory.CreateDirectory(directoryPath);
+                    }
+                    File.WriteAllBytes(downVerPath, ver.bytes);
+                    WWW netABW = new WWW(abNetURL);
+                    yield return netABW;
+                    if (string.IsNullOrEmpty(netABW.error) && netABW.isDone)//下载成功且ab包数据加载完毕
+                    {
+                        File.WriteAllBytes(downABPath, netABW.bytes);
+                        UnityEngine.Object[] netObjs = netABW.assetBundle.LoadAllAssets();
+                        getDataFromNetSuccess = true;
+                        Main.Instance.ConfigMgr.init(netObjs);
+                        netABW.assetBundle.Unload(true);
+                    }
+                    netABW.Dispose();
+                }
+                else
+                {
+                    AssetBundle latestLocalAB = AssetBundle.LoadFromFile(downABPath);
+                    Main.Instance.ConfigMgr.init(latestLocalAB.LoadAllAssets());
+                    latestLocalAB.Unload(true);
+                }
+            }
+            else if (File.Exists(downABPath))
+            {
+                AssetBundle latestLocalAB = AssetBundle.LoadFromFile(downABPath);
+                Main.Instance.ConfigMgr.init(latestLocalAB.LoadAllAssets());
+                latestLocalAB.Unload(true);
+            }
+            ver.Dispose();
+            Main.Instance.DelayStart(); 
+        }
+
+    }
+
+}
