@@ -53,8 +53,8 @@ public class HotUpdate
             downVerPath = directoryPath + "/version.txt";
         }
 
-        string abNetURL = "http://203.0.113.10:8080" + projectName + platformStr + "/config";
-        string verNetURL = "http://203.0.113.10:8080" + projectName + platformStr + "/version.txt";
+        string abNetURL = Main.Instance.ConfigMgr.GetConfig<GameInfo>().HotUpdateURL + projectName + platformStr + "/config";
+        string verNetURL = Main.Instance.ConfigMgr.GetConfig<GameInfo>().HotUpdateURL + projectName + platformStr + "/version.txt";
 
         #region 检测版本号
 

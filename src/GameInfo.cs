@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GameInfo : ScriptableObject
+{
+    public string BoxViewAssetPath;
+    public string NoviceguidanceEffectAssetPath;
+    public string HotUpdateURL;
+}

@@ -1,0 +1,1 @@
+public enum GetShowType { TimeHour, TimeDay, Ruby, AddSpeed, Coin_buff, Bottle }

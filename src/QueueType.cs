@@ -1,0 +1,1 @@
+public enum QueueType { Normal, AddFirstAndExe }

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class TimeProp
+{
+    public int price;
+    public int hours;
+}

@@ -1,0 +1,1 @@
+public enum eCarState { StandBy, Racing, Egg }
