@@ -35,7 +35,20 @@ static class TestGame
 
     public static Transform Find(string path) => Host.Find(path);
 
-    public static Player Player => Main.Instance.GamePlayer;
+    public const string Hud = "TopCanvas/GamingUIView/";
+    public const string Slot0 = Hud + "CarGrid/Rows/Row0/Slot0";
+    public const string Slot1 = Hud + "CarGrid/Rows/Row0/Slot1";
+
+    // Buys a level-1 car and drags it onto the track.
+    public static Car RaceNewCar()
+    {
+        Do("click " + Hud + "ShopGroup/BuyCarBtn", "drag " + Slot0 + " " + Hud + "CarGroup");
+        return GamePlayer.CarMgr.RacingCars[0];
+    }
+
+    public static float BaseSpeed(Car car) => Main.Instance.ConfigMgr.GetConfig<CarLevelInfo>().GetCarDataByLevel(car.level).baseSpeed;
+
+    public static Player GamePlayer => Main.Instance.GamePlayer;
 
     public static GameParamConfig Params => Main.Instance.ConfigMgr.GetConfig<GameParamConfig>();
 }
