@@ -1,4 +1,5 @@
-// Stand-in for Unity's AssetBundle (a JSON array of ScriptableObject assets) and WWW (a real HTTP GET on a background task).
+// Stand-in for Unity's AssetBundle (a JSON array of ScriptableObject assets) and WWW (a real HTTP GET on a background task;
+// frames run in simulated time, so a coroutine that yields on it waits for the answer, bounded by the client's timeout).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,10 +53,11 @@ namespace UnityEngine
         string err;
         byte[] data = new byte[0];
         AssetBundle bundle;
+        readonly Task task;
 
         public WWW(string url)
         {
-            Task.Run(async () =>
+            task = Task.Run(async () =>
             {
                 try
                 {
@@ -73,7 +75,7 @@ namespace UnityEngine
         public byte[] bytes => done ? data : new byte[0];
         public string text => done ? Encoding.UTF8.GetString(data) : "";
         public AssetBundle assetBundle => bundle ??= done ? AssetBundle.FromBytes(data) : null;
-        public override bool keepWaiting => !done;
+        public override bool keepWaiting => !task.Wait(http.Timeout);
         public void Dispose() { }
     }
 }
