@@ -11,15 +11,10 @@ public class MaskUIManager : MonoBehaviour
     void Awake()
     {
         Instance = this;
-        var dim = transform.Find("Dim");
-        if (dim == null)
-        {
-            dim = new GameObject("Dim").transform;
-            dim.SetParent(transform, false);
-            ((RectTransform)dim).sizeDelta = new Vector2(1080, 1920);
-            dim.gameObject.AddComponent<Image>().color = new Color(0, 0, 0, 0.6f);
-        }
-        _dim = dim.gameObject;
+        _dim = new GameObject("Dim");
+        _dim.transform.SetParent(transform, false);
+        ((RectTransform)_dim.transform).sizeDelta = new Vector2(1080, 1920);
+        _dim.AddComponent<Image>().color = new Color(0, 0, 0, 0.6f);
         _dim.SetActive(false);
     }
 

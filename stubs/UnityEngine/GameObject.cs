@@ -97,7 +97,6 @@ namespace UnityEngine
     {
         internal bool awoken, started, onEnabled;
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => EngineLoop.StopCoroutines(this);
     }
 
     public class YieldInstruction { }
