@@ -65,6 +65,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] Sprite m_Sprite;
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public void SetNativeSize() { if (m_Sprite) rectTransform.sizeDelta = m_Sprite.size; }
+        // Blank placeholder art has no pixels.
+        public void SetNativeSize() { if (m_Sprite) rectTransform.sizeDelta = Vector2.zero; }
     }
 }

@@ -19,14 +19,6 @@ namespace UnityEngine
     {
         string state;
         public void Play(string stateName) => state = stateName;
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(state);
-    }
-
-    public struct AnimatorStateInfo
-    {
-        readonly string state;
-        internal AnimatorStateInfo(string state) { this.state = state; }
-        public bool IsName(string name) => state == name;
     }
 
     public sealed class AudioSource : Behaviour
@@ -34,10 +26,10 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         bool playing;
-        double started;
 
-        public bool isPlaying => playing && clip && (loop || Time.now - started < clip.length);
-        public void Play() { playing = clip; started = Time.now; }
+        // A placeholder clip has no samples, so only looping music goes on playing.
+        public bool isPlaying => playing && clip && loop;
+        public void Play() => playing = clip;
         public void Stop() => playing = false;
         public void PlayOneShot(AudioClip clip) { }
     }

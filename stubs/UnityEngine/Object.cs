@@ -51,13 +51,6 @@ namespace UnityEngine
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            if (original is ScriptableObject so)
-            {
-                var copy = ScriptableObject.CreateInstance(so.GetType());
-                CopyFields(so, copy, map, 0);
-                copy.name = so.name + "(Clone)";
-                return copy;
-            }
             var src = original is Component comp ? comp.gameObject : original as GameObject;
             if (src is null) throw new ArgumentException("Cannot instantiate " + original.GetType().Name);
             var pairs = new List<(object, object)>();

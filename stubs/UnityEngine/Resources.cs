@@ -55,8 +55,8 @@ namespace UnityEngine
                 ".prefab" => ParsePrefab(File.ReadAllLines(file)),
                 ".asset" => FromJson(ParseJson(File.ReadAllBytes(file)), null),
                 ".txt" => new TextAsset(File.ReadAllText(file)),
-                ".wav" => new AudioClip(File.ReadAllBytes(file)),
-                ".png" => new Sprite(File.ReadAllBytes(file)),
+                ".wav" => new AudioClip(),
+                ".png" => new Sprite(),
                 _ => null
             };
             if (o is null) return null;
@@ -169,29 +169,8 @@ namespace UnityEngine
         public string text { get; }
     }
 
-    public sealed class Sprite : Object
-    {
-        internal readonly Vector2 size;
+    // Placeholder art and sound: blank files, of which only the names count.
+    public sealed class Sprite : Object { }
 
-        // Placeholder art: a real PNG gives its pixel size, an empty file gives 0 x 0.
-        internal Sprite(byte[] png)
-        {
-            if (png.Length >= 24 && png[1] == 'P' && png[2] == 'N' && png[3] == 'G')
-                size = new Vector2(png[16] << 24 | png[17] << 16 | png[18] << 8 | png[19], png[20] << 24 | png[21] << 16 | png[22] << 8 | png[23]);
-        }
-    }
-
-    public sealed class AudioClip : Object
-    {
-        // Placeholder sound: a real WAV gives its duration, an empty file gives 0.
-        internal AudioClip(byte[] wav)
-        {
-            if (wav.Length < 44 || Encoding.ASCII.GetString(wav, 0, 4) != "RIFF") return;
-            int rate = BitConverter.ToInt32(wav, 28), size;
-            for (int i = 12; i + 8 <= wav.Length && (size = BitConverter.ToInt32(wav, i + 4)) >= 0; i += 8 + size)
-                if (Encoding.ASCII.GetString(wav, i, 4) == "data") { length = rate > 0 ? (float)size / rate : 0; break; }
-        }
-
-        public float length { get; }
-    }
+    public sealed class AudioClip : Object { }
 }
