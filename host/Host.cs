@@ -28,13 +28,19 @@ public static class Host
         EngineLoop.RunFrame(FrameTime);
     }
 
+    // Each segment of a path names a child; NAME#N picks the Nth child of that name.
     public static Transform Find(string path)
     {
-        var parts = path.Split('/', 2);
-        var root = EngineLoop.Roots.FirstOrDefault(go => go && go.name == parts[0]);
-        if (!root)
-            return null;
-        return parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+        Transform t = null;
+        foreach (var part in path.Split('/'))
+        {
+            var name = part.Split('#');
+            var children = t ? Enumerable.Range(0, t.childCount).Select(t.GetChild) : EngineLoop.Roots.Where(go => go).Select(go => go.transform);
+            t = children.Where(c => c.name == name[0]).Skip(name.Length > 1 ? int.Parse(name[1]) - 1 : 0).FirstOrDefault();
+            if (!t)
+                return null;
+        }
+        return t;
     }
 
     public static void Exec(string line, TextWriter output)

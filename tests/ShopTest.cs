@@ -24,12 +24,12 @@ public class ShopTest
         Assert.Equal(MoneyUnit.MoneyToStr(perSecond * 3600 * 48), items[2].Find("goldNum").GetComponent<Text>().text);
         Assert.True(items[0].Find("propIcon").GetComponent<Image>().sprite);
 
-        Do("click " + Shop + "/TimePropItem(Clone)/BuyBtn");
-        Assert.Equal(Params.initGem - Params.timeProps[0].price, GamePlayer.Gem);
+        Do("click " + Shop + "/TimePropItem(Clone)#3/BuyBtn");
+        Assert.Equal(Params.initGem - Params.timeProps[2].price, GamePlayer.Gem);
         Assert.False(Find(Shop));
-        Assert.Equal("+" + MoneyUnit.MoneyToStr(perSecond * 3600 * 4) + " coins", TextAt("TopCanvas/GetView/RewardText"));
+        Assert.Equal("+" + MoneyUnit.MoneyToStr(perSecond * 3600 * 48) + " coins", TextAt("TopCanvas/GetView/RewardText"));
         Do("click TopCanvas/GetView/ConfirmBtn");
-        Assert.Equal(perSecond * 3600 * 4, GamePlayer.Money);
+        Assert.Equal(perSecond * 3600 * 48, GamePlayer.Money);
         Assert.False(Find("TopCanvas/GetView"));
     }
 
