@@ -64,6 +64,7 @@ public class GamingUIView : MonoBehaviour
         });
         BoostsBtn.onClick.AddListener(() => BoostsShopView.CreateBoostsShopView(topCanvas));
         main.GamePlayer.OnCarSpeedChange += () => RefreshMoneyBar(main.GamePlayer.GetCurMoneyPerSec());
+        main.GamePlayer.OnCarSpeedChange += CarGroup.RefreshCarsSpeedTail;
         RefreshMoneyBar(0);
     }
 

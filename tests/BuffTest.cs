@@ -119,8 +119,10 @@ public class BuffTest
         Start();
         var car = RaceNewCar();
         float speed = car.CarSpeed;
+        var tail = Main.Instance.CarGroup.GetRacingCarView(car).SpeedTail;
         Do("click " + Hud + "CarGroup/RacingCarView");
         Assert.Equal(speed * 2, car.CarSpeed);
+        Assert.True(tail.activeSelf);
         var buff = car.Buffs[0];
         buff.DisableBuff();
         Assert.Equal(speed, car.CarSpeed);
@@ -130,6 +132,7 @@ public class BuffTest
         Assert.Equal(speed * 2, car.CarSpeed);
         Do("wait 1.6");
         Assert.Equal(speed, car.CarSpeed);
+        Assert.False(tail.activeSelf);
         Assert.Empty(car.Buffs);
     }
 }
