@@ -20,6 +20,7 @@ public class WindView : MonoBehaviour
         rubyBtn = transform.Find("rubyBtn").GetComponent<Button>();
         rubyBtn.transform.Find("Text").GetComponent<Text>().text = Main.Instance.ConfigMgr.GetConfig<GameParamConfig>().speedUpGemCost.ToString();
         rubyBtn.onClick.AddListener(OnRubyClick);
+        transform.Find("CloseBtn").GetComponent<Button>().onClick.AddListener(() => Destroy(gameObject));
     }
 
     void OnRubyClick()

@@ -66,8 +66,12 @@ public class BuffTest
         GamePlayer.Gem = Params.speedUpGemCost - 1;
         Do("click " + Hud + "SpeedUpBtn", "click TopCanvas/WindView/rubyBtn");
         Assert.True(Find("TopCanvas/CrystalShopView"));
+        Do("click TopCanvas/CrystalShopView/CloseBtn", "click TopCanvas/WindView/CloseBtn");
+        Assert.False(Find("TopCanvas/WindView"));
         Assert.Equal(Params.speedUpGemCost - 1, GamePlayer.Gem);
         Assert.False(Main.Instance.doubleSpeed);
+        Do("click " + Hud + "SpeedUpBtn");
+        Assert.True(Find("TopCanvas/WindView"));
     }
 
     [Fact]
