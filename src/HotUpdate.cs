@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -64,7 +65,7 @@ public class HotUpdate
             StreamReader sr = new StreamReader(downVerPath);
             localVerTxt = sr.ReadToEnd();
             sr.Close();
-            if (localVerTxt != string.Empty && Convert.ToSingle(localVerTxt) < 2f) 
+            if (localVerTxt != string.Empty && float.TryParse(localVerTxt, NumberStyles.Float, CultureInfo.InvariantCulture, out float localVer) && localVer < 2f)
             {
                 Main.Instance.isVerSwitch = true;
             }
@@ -84,12 +85,12 @@ public class HotUpdate
                     {
                         Directory.CreateDirectory(directoryPath);
                     }
-                    File.WriteAllBytes(downVerPath, ver.bytes);
                     WWW netABW = new WWW(abNetURL);
                     yield return netABW;
                     if (string.IsNullOrEmpty(netABW.error) && netABW.isDone)//下载成功且ab包数据加载完毕
                     {
                         File.WriteAllBytes(downABPath, netABW.bytes);
+                        File.WriteAllBytes(downVerPath, ver.bytes);
                         UnityEngine.Object[] netObjs = netABW.assetBundle.LoadAllAssets();
                         getDataFromNetSuccess = true;
                         Main.Instance.ConfigMgr.init(netObjs);
@@ -97,7 +98,7 @@ public class HotUpdate
                     }
                     netABW.Dispose();
                 }
-                else
+                else if (File.Exists(downABPath))
                 {
                     AssetBundle latestLocalAB = AssetBundle.LoadFromFile(downABPath);
                     Main.Instance.ConfigMgr.init(latestLocalAB.LoadAllAssets());

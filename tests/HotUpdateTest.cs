@@ -15,6 +15,7 @@ public class HotUpdateTest : IDisposable
     static readonly string ServerFiles = Path.Combine(Repo(AppContext.BaseDirectory), "stubs", "update-server");
     readonly HttpListener _listener = new HttpListener();
     readonly string _url;
+    string _missing;
     readonly string _saved = Directory.CreateTempSubdirectory().FullName;
 
     static string Repo(string dir) => Directory.Exists(Path.Combine(dir, "stubs")) ? dir : Repo(Path.GetDirectoryName(dir));
@@ -39,7 +40,7 @@ public class HotUpdateTest : IDisposable
                 {
                     var context = _listener.GetContext();
                     var file = Path.Combine(ServerFiles, Path.GetFileName(context.Request.Url.AbsolutePath));
-                    if (File.Exists(file))
+                    if (File.Exists(file) && Path.GetFileName(file) != _missing)
                         context.Response.OutputStream.Write(File.ReadAllBytes(file));
                     else
                         context.Response.StatusCode = 404;
@@ -107,5 +108,28 @@ public class HotUpdateTest : IDisposable
         RunUpdate(main);
         Assert.Equal(7, Params.openBoxCostGemCount);
         Assert.True(main.isVerSwitch);
+    }
+
+    // A bundle that failed to download, a saved version without its bundle, a version that isn't a number.
+    [Fact]
+    public void BrokenSavesAreFetchedAgainOrPassedOver()
+    {
+        Serve();
+        _missing = "config";
+        RunUpdate(StartGame());
+        _missing = null;
+        RunUpdate(StartGame());
+        Assert.Equal(15, Params.openBoxCostGemCount);
+
+        File.Delete(Path.Combine(_saved, "v1.0", "config"));
+        var main = StartGame();
+        var moneyBar = Find(Hud + "TopPart/MoneyBar").GetComponent<Text>();
+        moneyBar.text = "";
+        RunUpdate(main);
+        Assert.Equal("0/s", moneyBar.text);
+
+        File.WriteAllText(Path.Combine(_saved, "v1.0", "version.txt"), "v1");
+        RunUpdate(StartGame());
+        Assert.Equal(15, Params.openBoxCostGemCount);
     }
 }
