@@ -28,7 +28,7 @@ public class BoxView : MonoBehaviour
                     }
                     // Setup runs synchronously here, before Start, so the item texts it finds
                     // exist when Start fills them.
-                    view.Setup();
+                    view.Setup(OnCloseWindow);
                 }
 
             });
@@ -49,6 +49,7 @@ public class BoxView : MonoBehaviour
     Text openGemText;
 
     Button _closeBtn;
+    Action _onClose;
     Text _itemText1;
     Text _itemText2;
     Text _itemText3;
@@ -149,6 +150,7 @@ public class BoxView : MonoBehaviour
     {
         if(SDKManager.HasInstance)
         {
+            EnableAllBtn(false);
             SDKManager.Instance.RequestAd(SDKManager.AdPlaceEnum.OpenBox, () =>
               {
                   StartTurntable();
@@ -233,11 +235,13 @@ public class BoxView : MonoBehaviour
 
         EnableAllBtn(true);
 
-        // The same teardown as OnCloseClick: mask off, flag cleared, queue advanced, top bar
-        // returned.
+        // The same teardown as OnCloseClick: mask off, flag cleared, caller told, queue advanced,
+        // top bar returned.
         Destroy(this.gameObject);
         MaskUIManager.Instance.DisableMask();
         Main.Instance.GamingUIView.boxWindowOpen = false;
+        if (_onClose != null)
+            _onClose();
         QueueActionManager.Next();
         Main.Instance.GamingUIView.SetTopPartToMainParent();
     }
@@ -272,6 +276,7 @@ public class BoxView : MonoBehaviour
 
     public void Setup(Action OnCloseWindow = null)
     {
+        _onClose = OnCloseWindow;
         _turntableObj = transform.Find("Turntable").gameObject;
         _turnTran = _turntableObj.transform.Find("TurntableNode/Wheel").transform;
 
@@ -304,6 +309,8 @@ public class BoxView : MonoBehaviour
         MaskUIManager.Instance.DisableMask();
         Framework.AudioBridge.Play(AudioAssetInfo.GetLoadPathFromIndex(2));//插入按钮点击音效
         Main.Instance.GamingUIView.boxWindowOpen = false;
+        if (_onClose != null)
+            _onClose();
         QueueActionManager.Next();
         Main.Instance.GamingUIView.SetTopPartToMainParent();
     }

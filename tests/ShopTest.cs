@@ -87,6 +87,11 @@ public class ShopTest
         Do("click " + Box + "FreeOpenButton", "wait 5", "click TopCanvas/GetView/ConfirmBtn");
         Assert.Equal(Params.boxItemBottleCount, GamePlayer.Bottle);
         Assert.Equal(Params.initGem, GamePlayer.Gem);
+
+        bool closed = false;
+        BoxView.CreateBoxView(Find("TopCanvas"), () => closed = true);
+        Do("click TopCanvas/BoxView/closeButton");
+        Assert.True(closed);
     }
 
     [Fact]
