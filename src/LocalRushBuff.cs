@@ -1,7 +1,7 @@
 public class LocalRushBuff : BuffComponent
 {
     private Car _car;
-    private bool fristFun=true;
+    private bool firstTick=true;
     public LocalRushBuff()
     {
         Name = "LocalRushBuff";
@@ -17,11 +17,11 @@ public class LocalRushBuff : BuffComponent
         base.m_DoBuffEffect(deltaTime, car, param);
         // Doubling happens only on the first tick; the flag is never reset, so each instance
         // boosts once and later ticks leave CarSpeed alone.
-        if (fristFun)
+        if (firstTick)
         {
             _car = car;
             _car.CarSpeed *= 2;
-            fristFun = false;
+            firstTick = false;
 
             Main.Instance.GamePlayer.OnCarSpeedChange.Invoke();
         }
