@@ -94,7 +94,7 @@ public class GlobalRushBuff : GlobalBuffComponent
         AudioManager.Instance.PlayBGM(AudioAssetInfo.GetLoadPathFromIndex(6));//换回背景音乐 要写在切换音乐的脚本后面
         Main.Instance.GamePlayer.OnCarSpeedChange();//需要刷新道路上赛车的金额显示
         Main.Instance.CarGroup.RefreshCarsSpeedTail();
-        Main.Instance.ResetDoubelSpeed();
+        Main.Instance.ResetDoubleSpeed();
 
         if (_buffEffectGo)
         {

@@ -117,7 +117,7 @@ public class Main : MonoBehaviour
         });
     }
 
-    public void ResetDoubelSpeed()
+    public void ResetDoubleSpeed()
     {
         doubleSpeed = false;
     }
