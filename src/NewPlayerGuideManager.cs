@@ -19,7 +19,7 @@ public class NewPlayerGuideManager : MonoBehaviour
     /// True once the current step's dialog or highlight is shown. Every check requires it, and
     /// every check clears it when it advances.
     /// </summary>
-    private bool _isCreat = false;
+    private bool _isCreated = false;
     /// <summary>
     /// The single hand object for the current step. Each passing check destroys it and sets it to
     /// null, so the next step loads a fresh one.
@@ -124,7 +124,7 @@ public class NewPlayerGuideManager : MonoBehaviour
             Main.Instance.guideFinish = true;
         }
         // The chosen step starts one frame later rather than inside Setup. Until then Update
-        // already runs the matching check, which waits because _isCreat is still false.
+        // already runs the matching check, which waits because _isCreated is still false.
         DelayActionManager.Instance.AddDelayAction(new DelayToNextFrame(() =>
         {
             switch (NewPlayerStep)
@@ -145,7 +145,7 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void Step1()
     {
         // Stops a second dialog if Step1 runs again before the first one closes.
-        if (_isCreat)
+        if (_isCreated)
         {
             return;
         }
@@ -153,7 +153,7 @@ public class NewPlayerGuideManager : MonoBehaviour
         // child makes this line throw.
         transform.Find("WhiteMask").gameObject.SetActive(false);
         Debug.Log("第二步");
-        _isCreat = true;
+        _isCreated = true;
         // Sized far beyond any screen so the mask frames no single target while the dialog shows.
         _view.circularMask.sizeDelta = new Vector2(9999, 9999);
         PlotDialog.Create(2, transform);
@@ -163,12 +163,12 @@ public class NewPlayerGuideManager : MonoBehaviour
     {
         // The dialog counts as closed once no direct child named PlotDialog remains under this
         // object.
-        if (_isCreat && transform.Find("PlotDialog") == null)
+        if (_isCreated && transform.Find("PlotDialog") == null)
         {
-            // The step number and _isCreat change before the delay, so this check fires once.
-            // During the delay, the next step's check idles because _isCreat is false.
+            // The step number and _isCreated change before the delay, so this check fires once.
+            // During the delay, the next step's check idles because _isCreated is false.
             NewPlayerStep = 2;
-            _isCreat = false;
+            _isCreated = false;
 
             DelayActionManager.Instance.AddDelayAction(new DelayBySeconds(0.8f, () =>
             {
@@ -187,7 +187,7 @@ public class NewPlayerGuideManager : MonoBehaviour
         {
             Framework.ResourcesLoadBridge.LoadPrefab(Main.Instance.ConfigMgr.GetConfig<GameInfo>().NoviceguidanceEffectAssetPath, (prefab, objs) =>
             {
-                // If the load yields no object, _isCreat stays false, Step2Check never passes, and
+                // If the load yields no object, _isCreated stays false, Step2Check never passes, and
                 // the guide holds at this step. The same holds for every step that loads the hand.
                 if (!prefab)
                 {
@@ -211,7 +211,7 @@ public class NewPlayerGuideManager : MonoBehaviour
 
                 // Set only after the hand and highlight are in place, so Step2Check cannot advance
                 // before the player has been shown the target.
-                _isCreat = true;
+                _isCreated = true;
             });
         }
     }
@@ -220,12 +220,12 @@ public class NewPlayerGuideManager : MonoBehaviour
     {
         // Step2 waits for the first standby car and Step3 for the second. Both point at the same
         // first shop button.
-        if (_isCreat && Main.Instance.GamePlayer.StandByCarNum == 1)
+        if (_isCreated && Main.Instance.GamePlayer.StandByCarNum == 1)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
             NewPlayerStep = 3;
-            _isCreat = false;
+            _isCreated = false;
             DelayActionManager.Instance.AddDelayAction(new DelayToNextFrame(() =>
             {
                 Step3();
@@ -261,19 +261,19 @@ public class NewPlayerGuideManager : MonoBehaviour
                 _view.circularMask.localScale = new Vector2(3, 3);
                 _view.circularMask.DOScale(1, 0.6f);
 
-                _isCreat = true;
+                _isCreated = true;
             });
         }
     }
 
     private void Step3Check()
     {
-        if (_isCreat && Main.Instance.GamePlayer.StandByCarNum == 2)
+        if (_isCreated && Main.Instance.GamePlayer.StandByCarNum == 2)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
             NewPlayerStep = 4;
-            _isCreat = false;
+            _isCreated = false;
             DelayActionManager.Instance.AddDelayAction(new DelayToNextFrame(() =>
             {
                 Step4();
@@ -312,7 +312,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                 _view.circularMask.sizeDelta = new Vector2(600f, 600f);
                 _view.circularMask.localScale = new Vector2(3f, 3f);
                 _view.circularMask.DOScale(1, 0.5f);
-                _isCreat = true;
+                _isCreated = true;
             });
         }
     }
@@ -320,7 +320,7 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void Step4Check()
     {
         // Passes when the two standby cars have become one.
-        if (_isCreat && Main.Instance.GamePlayer.StandByCarNum == 1)
+        if (_isCreated && Main.Instance.GamePlayer.StandByCarNum == 1)
         {
             //放车
             if (Main.Instance.GamePlayer.CarMgr.AllCars[0] == null)
@@ -342,7 +342,7 @@ public class NewPlayerGuideManager : MonoBehaviour
             Destroy(_novHandCache);
             _novHandCache = null;
             NewPlayerStep = 5;
-            _isCreat = false;
+            _isCreated = false;
             _view.circularMask.gameObject.SetActive(false);
 
             // Waits for the configured close-button delay plus 0.2 s. For example, a setting of
@@ -389,7 +389,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                 // over the popup and the hand is placed after the mask.
                 _view.transform.SetAsLastSibling();
                 Main.Instance.TopEffectLayer.SetAsLastSibling();
-                _isCreat = true;
+                _isCreated = true;
             });
         }
     }
@@ -397,12 +397,12 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void Step5Check()
     {
         // Needs both a level-2 car and the new-car popup closed.
-        if (_isCreat && Main.Instance.GamePlayer.MaxCarLevel == 2 && !Main.Instance.GamingUIView.newCarOpen)
+        if (_isCreated && Main.Instance.GamePlayer.MaxCarLevel == 2 && !Main.Instance.GamingUIView.newCarOpen)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
             NewPlayerStep = 6;
-            _isCreat = false;
+            _isCreated = false;
 
             // Zero-size focus rects show no highlight while waiting for the next step.
             _view.FocusRect0.anchoredPosition = Vector2.zero;
@@ -450,19 +450,19 @@ public class NewPlayerGuideManager : MonoBehaviour
                 _view.circularMask.sizeDelta = new Vector2(900f, 900f);
                 _view.circularMask.localScale = new Vector2(4, 4);
                 _view.circularMask.DOScale(1, 0.5f);
-                _isCreat = true;
+                _isCreated = true;
             });
         }
     }
     private void Step6Check()
     {
         // Advances once one car is racing.
-        if (_isCreat && Main.Instance.GamePlayer.CarMgr.RacingCars.Count == 1)
+        if (_isCreated && Main.Instance.GamePlayer.CarMgr.RacingCars.Count == 1)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
             NewPlayerStep = 7;
-            _isCreat = false;
+            _isCreated = false;
             DelayActionManager.Instance.AddDelayAction(new DelayToNextFrame(() =>
             {
                 Step7();
@@ -512,7 +512,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                     _view.circularMask.localScale = new Vector2(3, 3);
                     _view.circularMask.DOScale(1, 0.6f);
 
-                    _isCreat = true;
+                    _isCreated = true;
                 });
             }
         }));
@@ -521,12 +521,12 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void Step7Check()
     {
         // Advances when no car is racing any more.
-        if (_isCreat && Main.Instance.GamePlayer.CarMgr.RacingCars.Count == 0)
+        if (_isCreated && Main.Instance.GamePlayer.CarMgr.RacingCars.Count == 0)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
             NewPlayerStep = 8;
-            _isCreat = false;
+            _isCreated = false;
             DelayActionManager.Instance.AddDelayAction(new DelayToNextFrame(() =>
             {
                 Step8();
@@ -578,7 +578,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                     _view.circularMask.localScale = new Vector2(3, 3);
                     _view.circularMask.DOScale(1, 0.5f);
 
-                    _isCreat = true;
+                    _isCreated = true;
                 });
             }
         }));
@@ -587,13 +587,13 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void Step8Check()
     {
         // Reads the car at slot 1 every frame, so a car must be there while this step is current.
-        if (_isCreat && Main.Instance.GamePlayer.CarMgr.GetCarByIndex(1).CarState != eCarState.Egg)
+        if (_isCreated && Main.Instance.GamePlayer.CarMgr.GetCarByIndex(1).CarState != eCarState.Egg)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
 
             NewPlayerStep = 9;
-            _isCreat = false;
+            _isCreated = false;
 
             _view.FocusRect0.anchoredPosition = Vector2.zero;
             _view.FocusRect0.sizeDelta = Vector2.zero;
@@ -642,7 +642,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                     _view.circularMask.sizeDelta = new Vector2(700f, 700f);
                     _view.circularMask.localScale = new Vector2(3f, 3f);
                     _view.circularMask.DOScale(1, 0.5f);
-                    _isCreat = true;
+                    _isCreated = true;
                 });
             }
         }));
@@ -653,7 +653,7 @@ public class NewPlayerGuideManager : MonoBehaviour
     {
         // Advances when the best car reaches level 3. The slot-0 move below follows the same rule
         // as in Step4Check.
-        if (_isCreat && Main.Instance.GamePlayer.MaxCarLevel == 3)
+        if (_isCreated && Main.Instance.GamePlayer.MaxCarLevel == 3)
         {
             //放车
             if (Main.Instance.GamePlayer.CarMgr.AllCars[0] == null)
@@ -675,7 +675,7 @@ public class NewPlayerGuideManager : MonoBehaviour
 
 
             NewPlayerStep = 10;
-            _isCreat = false;
+            _isCreated = false;
 
             DelayActionManager.Instance.AddDelayAction(new DelayBySeconds(Main.Instance.ConfigMgr.GetConfig<GameParamConfig>().newCarCloseBtnDelayTime+0.2f, () =>
             {
@@ -711,7 +711,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                 _view.circularMask.DOScale(1, 0.5f);
                 _view.transform.SetAsLastSibling();
                 Main.Instance.TopEffectLayer.SetAsLastSibling();
-                _isCreat = true;
+                _isCreated = true;
             });
         }
     }
@@ -719,13 +719,13 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void Step10Check()
     {
         // Unlike Step5Check, only the popup being closed is required here.
-        if (_isCreat && !Main.Instance.GamingUIView.newCarOpen)
+        if (_isCreated && !Main.Instance.GamingUIView.newCarOpen)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
 
             NewPlayerStep = 11;
-            _isCreat = false;
+            _isCreated = false;
 
             _view.FocusRect0.anchoredPosition = Vector2.zero;
             _view.FocusRect0.sizeDelta = Vector2.zero;
@@ -769,7 +769,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                 _view.circularMask.sizeDelta = new Vector2(900f, 900f);
                 _view.circularMask.localScale = new Vector2(4, 4);
                 _view.circularMask.DOScale(1, 0.5f);
-                _isCreat = true;
+                _isCreated = true;
             });
         }
         // The coroutine runs on this component, so Unity stops it if this object is destroyed or
@@ -780,13 +780,13 @@ public class NewPlayerGuideManager : MonoBehaviour
 
     private void Step11Check()
     {
-        if (_isCreat && Main.Instance.GamePlayer.CarMgr.RacingCars.Count == 1)
+        if (_isCreated && Main.Instance.GamePlayer.CarMgr.RacingCars.Count == 1)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
 
             NewPlayerStep = 12;
-            _isCreat = false;
+            _isCreated = false;
 
             _view.FocusRect0.anchoredPosition = Vector2.zero;
             _view.FocusRect0.sizeDelta = Vector2.zero;
@@ -809,18 +809,18 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void Step12()
     {
         // Set at once, since nothing is loaded in this step.
-        _isCreat = true;
+        _isCreated = true;
         PlotDialog.Create(3, transform);
     }
 
     private void Step12Check()
     {
-        if (_isCreat && transform.Find("PlotDialog") == null)
+        if (_isCreated && transform.Find("PlotDialog") == null)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
             NewPlayerStep = 13;
-            _isCreat = false;
+            _isCreated = false;
 
             DelayActionManager.Instance.AddDelayAction(new DelayBySeconds(0.5f, () =>
             {
@@ -857,7 +857,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                 _view.circularMask.DOScale(1, 0.5f);
                 _view.transform.SetAsLastSibling();
                 Main.Instance.TopEffectLayer.SetAsLastSibling();
-                _isCreat = true;
+                _isCreated = true;
             });
         }
     }
@@ -865,12 +865,12 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void Step13Check()
     {
         // Advances once ConstructionFundsUI is a direct child of TopCanvas.
-        if (_isCreat && Main.Instance.TopCanvas.transform.Find("ConstructionFundsUI"))
+        if (_isCreated && Main.Instance.TopCanvas.transform.Find("ConstructionFundsUI"))
         {
             Destroy(_novHandCache);
             _novHandCache = null;
             NewPlayerStep = 14;
-            _isCreat = false;
+            _isCreated = false;
 
             DelayActionManager.Instance.AddDelayAction(new DelayBySeconds(0.5f, () =>
             {
@@ -904,7 +904,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                 _view.circularMask.DOScale(1, 0.5f);
                 _view.transform.SetAsLastSibling();
                 Main.Instance.TopEffectLayer.SetAsLastSibling();
-                _isCreat = true;
+                _isCreated = true;
             });
         }
     }
@@ -912,12 +912,12 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void Step14Check()
     {
         // Advances as soon as DHB is above zero.
-        if (_isCreat && Main.Instance.GamePlayer.DHB > 0)
+        if (_isCreated && Main.Instance.GamePlayer.DHB > 0)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
             NewPlayerStep = 15;
-            _isCreat = false;
+            _isCreated = false;
 
             _view.FocusRect0.anchoredPosition = Vector2.zero;
             _view.FocusRect0.sizeDelta = Vector2.zero;
@@ -962,7 +962,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                 _view.circularMask.DOScale(1, 0.5f);
                 _view.transform.SetAsLastSibling();
                 Main.Instance.TopEffectLayer.SetAsLastSibling();
-                _isCreat = true;
+                _isCreated = true;
             });
         }
     }
@@ -970,12 +970,12 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void Step15Check()
     {
         // Advances when ConstructionFundsUI is no longer a direct child of TopCanvas.
-        if (_isCreat && Main.Instance.TopCanvas.transform.Find("ConstructionFundsUI") == null)
+        if (_isCreated && Main.Instance.TopCanvas.transform.Find("ConstructionFundsUI") == null)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
             NewPlayerStep = 16;
-            _isCreat = false;
+            _isCreated = false;
 
             _view.FocusRect0.anchoredPosition = Vector2.zero;
             _view.FocusRect0.sizeDelta = Vector2.zero;
@@ -1019,7 +1019,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                 _view.circularMask.localScale = new Vector2(3, 3);
                 _view.circularMask.DOScale(1, 0.6f);
 
-                _isCreat = true;
+                _isCreated = true;
             });
         }
     }
@@ -1027,12 +1027,12 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void Step16Check()
     {
         // Advances when the shop window reports open.
-        if (_isCreat && Main.Instance.GamingUIView.shopWindowOpen)
+        if (_isCreated && Main.Instance.GamingUIView.shopWindowOpen)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
             NewPlayerStep = 17;
-            _isCreat = false;
+            _isCreated = false;
             DelayActionManager.Instance.AddDelayAction(new DelayToNextFrame(() =>
             {
                 Step17();
@@ -1066,7 +1066,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                 _view.circularMask.DOScale(1, 0.5f);
                 _view.transform.SetAsLastSibling();
                 Main.Instance.TopEffectLayer.SetAsLastSibling();
-                _isCreat = true;
+                _isCreated = true;
             });
         }
     }
@@ -1074,14 +1074,14 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void Step17Check()
     {
         // Advances once the shop window's selected index becomes 1.
-        if (_isCreat && Main.Instance.GamingUIView.ShopWindow.curSelectIndex == 1)
+        if (_isCreated && Main.Instance.GamingUIView.ShopWindow.curSelectIndex == 1)
         {
 
             Destroy(_novHandCache);
             _novHandCache = null;
 
             NewPlayerStep = 18;
-            _isCreat = false;
+            _isCreated = false;
             DelayActionManager.Instance.AddDelayAction(new DelayToNextFrame(() =>
             {
                 Step18();
@@ -1119,7 +1119,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                 _view.circularMask.DOScale(1, 0.6f);
                 _view.transform.SetAsLastSibling();
                 Main.Instance.TopEffectLayer.SetAsLastSibling();
-                _isCreat = true;
+                _isCreated = true;
             });
         }
     }
@@ -1127,12 +1127,12 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void Step18Check()
     {
         // Advances once PortLevel rises above zero.
-        if (_isCreat && Main.Instance.GamePlayer.PortLevel > 0)
+        if (_isCreated && Main.Instance.GamePlayer.PortLevel > 0)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
             NewPlayerStep = 19;
-            _isCreat = false;
+            _isCreated = false;
             DelayActionManager.Instance.AddDelayAction(new DelayToNextFrame(() =>
             {
                 Step19();
@@ -1170,7 +1170,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                 _view.circularMask.DOScale(1, 0.5f);
                 _view.transform.SetAsLastSibling();
                 Main.Instance.TopEffectLayer.SetAsLastSibling();
-                _isCreat = true;
+                _isCreated = true;
             });
         }
     }
@@ -1178,13 +1178,13 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void Step19Check()
     {
         // Advances when the shop window reports closed.
-        if (_isCreat && !Main.Instance.GamingUIView.shopWindowOpen)
+        if (_isCreated && !Main.Instance.GamingUIView.shopWindowOpen)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
 
             NewPlayerStep = 20;
-            _isCreat = false;
+            _isCreated = false;
 
             _view.FocusRect0.anchoredPosition = Vector2.zero;
             _view.FocusRect0.sizeDelta = Vector2.zero;
@@ -1228,7 +1228,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                 _view.transform.SetAsLastSibling();
                 Main.Instance.TopEffectLayer.SetAsLastSibling();
 
-                _isCreat = true;
+                _isCreated = true;
             });
         }
     }
@@ -1236,12 +1236,12 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void Step20Check()
     {
         // Advances when GetView is no longer a direct child of TopCanvas.
-        if (_isCreat && Main.Instance.TopCanvas.transform.Find("GetView") == null)
+        if (_isCreated && Main.Instance.TopCanvas.transform.Find("GetView") == null)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
             NewPlayerStep = 21;
-            _isCreat = false;
+            _isCreated = false;
             DelayActionManager.Instance.AddDelayAction(new DelayBySeconds(1.5f, () =>
             {
                 Step21();
@@ -1253,8 +1253,8 @@ public class NewPlayerGuideManager : MonoBehaviour
 
     private void Step21()
     {
-        if (_isCreat) { return; }
-        _isCreat = true;
+        if (_isCreated) { return; }
+        _isCreated = true;
         // The focus rects are switched off rather than zeroed. Nothing in this class turns them
         // back on.
         _view.FocusRect0.gameObject.SetActive(false);
@@ -1264,13 +1264,13 @@ public class NewPlayerGuideManager : MonoBehaviour
 
     private void Step21Check()
     {
-        if (_isCreat && transform.Find("PlotDialog") == null)
+        if (_isCreated && transform.Find("PlotDialog") == null)
         {
             // Update has no case for -1, so the per-frame checks stop. Dispose then destroys the
             // whole view this component sits on.
             NewPlayerStep = -1;//完成新手引导
             Main.Instance.guideFinish = true;
-            _isCreat = false;
+            _isCreated = false;
 
             Dispose();
         }
@@ -1301,7 +1301,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                 _view.circularMask.sizeDelta = new Vector2(350, 350);
                 _view.circularMask.localScale = new Vector2(3, 3);
                 _view.circularMask.DOScale(1, 0.5f);
-                _isCreat = true;
+                _isCreated = true;
 
             });
         }
@@ -1310,12 +1310,12 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void SpeedUpStep1Check()
     {
         // Advances once WindView appears under TopCanvas.
-        if (_isCreat && Main.Instance.TopCanvas.transform.Find("WindView") != null)
+        if (_isCreated && Main.Instance.TopCanvas.transform.Find("WindView") != null)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
             NewPlayerStep = 101;
-            _isCreat = false;
+            _isCreated = false;
             DelayActionManager.Instance.AddDelayAction(new DelayToNextFrame(() =>
             {
                 SpeedUpStep2();
@@ -1349,7 +1349,7 @@ public class NewPlayerGuideManager : MonoBehaviour
                 _view.circularMask.sizeDelta = new Vector2(350, 350);
                 _view.circularMask.localScale = new Vector2(3, 3);
                 _view.circularMask.DOScale(1, 0.5f);
-                _isCreat = true;
+                _isCreated = true;
 
             });
         }
@@ -1358,7 +1358,7 @@ public class NewPlayerGuideManager : MonoBehaviour
     private void SpeedUpStep2Check()
     {
         // Ends the speed-up walkthrough when WindView has closed.
-        if (_isCreat && Main.Instance.TopCanvas.transform.Find("WindView") == null)
+        if (_isCreated && Main.Instance.TopCanvas.transform.Find("WindView") == null)
         {
             Destroy(_novHandCache);
             _novHandCache = null;
@@ -1372,7 +1372,7 @@ public class NewPlayerGuideManager : MonoBehaviour
             // Unity destroys the GameObject only at the end of the frame, so the line after
             // Dispose still runs on a live component.
             Dispose();
-            _isCreat = false;
+            _isCreated = false;
         }
     }
 
