@@ -270,8 +270,7 @@ public class BoxView : MonoBehaviour
     void GetRandomIndex()
     {
         // The cast assumes the pool yields one of the boxed ints listed above.
-        int curRankVal = (int)this._randomPool.PopValueFromRandomPool();
-        resultItemIdx = curRankVal;
+        resultItemIdx = (int)this._randomPool.PopValueFromRandomPool();
     }
 
     public void Setup(Action OnCloseWindow = null)

@@ -68,19 +68,17 @@ public class GlobalMaxCullOnTraceBuff : GlobalBuffComponent
 
         if (_buffEffectGo)
         {
-            var go = _buffEffectGo;
             // Emission stops first and the object lives 5 more seconds, so existing particles can
             // fade out.
-            var emission = go.transform.Find("partic 2").GetComponent<ParticleSystem>().emission;
+            var emission = _buffEffectGo.transform.Find("partic 2").GetComponent<ParticleSystem>().emission;
             emission.enabled = false;
-            GameObject.Destroy(go, 5f);
+            GameObject.Destroy(_buffEffectGo, 5f);
             _buffEffectGo = null;
         }
 
         if (_traceEffGo)
         {
-            var go = _traceEffGo;
-            GameObject.Destroy(go);
+            GameObject.Destroy(_traceEffGo);
             _traceEffGo = null;
         }
     }

@@ -98,12 +98,11 @@ public class GlobalRushBuff : GlobalBuffComponent
 
         if (_buffEffectGo)
         {
-            var go = _buffEffectGo;
             // Particles stop emitting and the object is destroyed after 5 s, letting the visible
             // ones finish.
-            var emission = go.transform.Find("partic 2").GetComponent<ParticleSystem>().emission;
+            var emission = _buffEffectGo.transform.Find("partic 2").GetComponent<ParticleSystem>().emission;
             emission.enabled = false;
-            GameObject.Destroy(go, 5f);
+            GameObject.Destroy(_buffEffectGo, 5f);
             _buffEffectGo = null;
         }
         if (_buffEffectGo2)

@@ -67,8 +67,7 @@ public class NewPlayerGuideManager : MonoBehaviour
     public void Dispose()
     {
         if (_instance != null) { 
-            var instance = NewPlayerGuideManager._instance;
-            Destroy(instance.gameObject); 
+            Destroy(NewPlayerGuideManager._instance.gameObject); 
             NewPlayerGuideManager._instance = null;
         }
     }
